@@ -114,8 +114,7 @@ namespace PribeVio.SDK
                 throw new FormatException("SessionStreamId must start with 'ps-'");
             }
 
-            var prefix = s[..PrefixLength];
-            if (!prefix.SequenceEqual(Prefix.AsSpan()))
+            if (!s[..PrefixLength].SequenceEqual(Prefix.AsSpan()))
             {
                 throw new FormatException("SessionStreamId must start with 'ps-'");
             }
@@ -136,8 +135,7 @@ namespace PribeVio.SDK
                 return false;
             }
 
-            var prefix = s[..PrefixLength];
-            if (!prefix.SequenceEqual(Prefix.AsSpan()))
+            if (!s[..PrefixLength].SequenceEqual(Prefix.AsSpan()))
             {
                 return false;
             }
